@@ -86,6 +86,15 @@ public class DataBase : Singleton<DataBase>
     IEnumerator Start()
     {
         PlayerPrefs.SetInt("ReturnMain", 0);
+        // First run: the starting coins, and each map's first-touch hint ("<map>_Start" = 1).
+        if (!PlayerPrefs.HasKey("Coin"))
+        {
+            PlayerPrefs.SetInt("Coin", startCoin);
+            for (int i = 1; i <= maxList; i++)
+            {
+                PlayerPrefs.SetInt(i.ToString() + "_Start", 1);
+            }
+        }
         // -1 keeps the screen from dimming while a puzzle is open.
         Screen.sleepTimeout = -1;
         // vSync must be off, or targetFrameRate is ignored.

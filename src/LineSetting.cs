@@ -130,8 +130,9 @@ public class LineSetting : MonoBehaviour
                 {
                     myTrueNum++;
                 }
-                // Skips blanks before the first run, so the text never starts with an empty entry.
-                if (temp_num == 0 && textMesh.text == string.Empty)
+                // Skips blanks before the first run, so the text never starts with an empty entry;
+                // the last cell still goes on, so that a row with no run shows "0".
+                if (temp_num == 0 && textMesh.text == string.Empty && i != width - 1)
                 {
                     continue;
                 }
@@ -257,7 +258,7 @@ public class LineSetting : MonoBehaviour
                 {
                     myTrueNum++;
                 }
-                if (temp_num == 0 && textMesh.text == string.Empty)
+                if (temp_num == 0 && textMesh.text == string.Empty && i != 0)
                 {
                     continue;
                 }

@@ -268,10 +268,10 @@ public class ListManager : MonoBehaviour
        //챕터별 이미지 세팅
         var stagesize = DataBase.GetInstance.mapData[stagekeyArr[0]].width;
 
-        // A width of 5 shows the 10x10 badge plus the extra x5 marker enabled below.
+        // A width of 5 shows the 5x5 badge plus the extra x5 marker enabled below.
         if(stagesize == 5)
         {
-            puzzleSizeImg.sprite = size10x10Img;
+            puzzleSizeImg.sprite = size5x5Img;
         }
         else if (stagesize == 10)
         {
