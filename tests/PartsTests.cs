@@ -1,0 +1,236 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class PartsTests
+{
+    static string SpriteOf(string name)
+    {
+        return World.Find(name).GetComponent<Image>().sprite.name;
+    }
+
+    static void OpenMain()
+    {
+        World.Boot();
+        SceneManager.LoadScene("Main");
+        PlayerLoop.Run(1);
+    }
+
+    [Fact]
+    public void TheCharactorIdlesAndEachSequenceEndsInItsIdleLoop()
+    {
+        OpenMain();
+        string[] idle = { "charactorIdle", "charactorSpinNeck" };
+        Assert.Contains(SpriteOf("Charactor"), idle);
+
+        Host.Tap("MapOpenBtn");
+        Assert.Equal("charactor_0", SpriteOf("Charactor"));
+        World.Seconds(1.65f);
+        Assert.Equal("charactorMapIdle", SpriteOf("Charactor"));
+
+        Host.Tap("MapOpenBtn");
+        World.Seconds(0.3f);
+        Assert.Equal("charactor_1", SpriteOf("Charactor"));
+        Host.Tap("MapCloseBtn");
+        World.Seconds(0.15f);
+        Assert.Equal("charactor_3", SpriteOf("Charactor"));
+        World.Seconds(0.1f);
+        Assert.Equal("charactor_2", SpriteOf("Charactor"));
+        World.Seconds(1.5f);
+        Assert.Contains(SpriteOf("Charactor"), idle);
+
+        Host.Tap("MapChangeBtn");
+        World.Seconds(0.5f);
+        Assert.Equal("charactor_1", SpriteOf("Charactor"));
+        World.Seconds(0.2f);
+        Assert.Equal("charactor_2", SpriteOf("Charactor"));
+        World.Seconds(1.15f);
+        Assert.Equal("charactorMapIdle", SpriteOf("Charactor"));
+        World.Seconds(0.5f);
+        Assert.Equal("charactor_3", SpriteOf("Charactor"));
+    }
+
+    [Fact]
+    public void TheGullAndTheHelicopterLoopAndTheHelicopterHidesWhileDisabled()
+    {
+        OpenMain();
+        Image gull = World.Find("Gull").GetComponent<Image>(), helicopter = World.Find("Helicopter").GetComponent<Image>();
+        Assert.Equal("gull_0", gull.sprite.name);
+        World.Seconds(0.25f);
+        Assert.Equal("gull_1", gull.sprite.name);
+        Assert.False(helicopter.enabled);
+
+        int flights = 0;
+        for (int frame = 0; frame < 60 * 8; frame++)
+        {
+            PlayerLoop.Run(1);
+            if (gull.sprite.name == "gull_0") flights++;
+        }
+        Assert.InRange(flights, 12, 60 * 4);
+        Assert.True(helicopter.enabled);
+        Assert.Contains(helicopter.GetComponent<Animator>().state, new[] { "HelicopterAni1", "HelicopterAni2" });
+
+        helicopter.gameObject.SetActive(false);
+        Assert.False(helicopter.enabled);
+        helicopter.gameObject.SetActive(true);
+        World.Seconds(2.9f);
+        Assert.False(helicopter.enabled);
+    }
+
+    [Fact]
+    public void TheExitPanelTurnsTheBannerOffBackClosesItAndExitQuits()
+    {
+        OpenMain();
+        Host.Tap("ExitOpenBtn");
+        Assert.False(Singleton<GPGSMng>.GetInstance.bannerShown);
+
+        Singleton<DataBase>.GetInstance.pupUpDelegate();
+        Assert.Null(World.Find("ExitPanel"));
+        Assert.True(Singleton<GPGSMng>.GetInstance.bannerShown);
+        Assert.Null(Singleton<DataBase>.GetInstance.pupUpDelegate);
+
+        Host.Tap("ExitOpenBtn");
+        Host.Tap("ExitBtn");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void TheCoinViewHidesWithAdOffRegistersAndAsksTheStore()
+    {
+        DataBase dataBase = World.Boot();
+        World.List();
+        CoinView view = Object.FindObjectOfType<CoinView>();
+        Assert.Equal(Vector3.one, view.transform.localScale);
+        Assert.Same(view, dataBase.coinView);
+
+        Host.Tap("NoAdBtn");
+        Assert.Contains("[store] NoAds refused: not paid", Debug.lines);
+        Assert.False(PlayerPrefs.HasKey("AdOff"));
+        view.AdOffStart();
+        World.Seconds(0.5f);
+        Assert.Equal(Vector3.one, view.transform.localScale);
+        World.Seconds(1);
+        Assert.Equal(Vector3.zero, view.transform.localScale);
+
+        PlayerPrefs.SetInt("AdOff", 1);
+        World.List();
+        Assert.Equal(Vector3.zero, Object.FindObjectOfType<CoinView>().transform.localScale);
+        World.Game("1001", 0);
+        Assert.Null(World.Find("CoinView"));
+    }
+
+    /// <summary>The popup a granted coin purchase opens over the shop: a figure that fades in and
+    /// the badge of the 40 coins.</summary>
+    static InAppEventAni RewardPopup()
+    {
+        var popup = new GameObject("InAppEvent");
+        popup.SetActive(false);
+        InAppEventAni ani = popup.AddComponent<InAppEventAni>();
+        ani.humanAniImg = popup.AddComponent<Image>();
+        ani.humanAniImg.color = new Color(1, 1, 1, 0);
+        ani.humanAniSprSet = new[] { Host.Spr("human_0"), Host.Spr("human_1"), Host.Spr("human_2") };
+        ani.Get40CoinObj = new GameObject("Get40Coin");
+        ani.Get40CoinObj.transform.SetParent(popup.transform);
+        ani.aniObj = ani.Get40CoinObj;
+        popup.SetActive(true);
+        return ani;
+    }
+
+    [Fact]
+    public void TheRewardPopupFlipsFliesTheBadgeToTheCoinAndClosesTheShop()
+    {
+        World.Boot();
+        World.List();
+        Host.Tap("ShopBtn");
+        World.Seconds(1);
+        InAppEventAni ani = RewardPopup();
+
+        World.Seconds(1.8f);
+        Assert.Equal("human_2", ani.humanAniImg.sprite.name);
+        Assert.Equal(1f, ani.humanAniImg.color.a);
+        World.Seconds(2.5f);
+        Vector3 coin = Singleton<DataBase>.GetInstance.coinView.coinPos.position;
+        Assert.Equal(new Vector3(coin.x, coin.y, 0), ani.aniObj.transform.localPosition);
+        Assert.Equal(Vector3.zero, ani.aniObj.transform.localScale);
+        Assert.Null(World.Find("InAppShop"));
+        Assert.Contains("[audio] Effects plays eft_GetCoin1 once", Debug.lines);
+        World.Seconds(0.6f);
+        Assert.True(ani == null);
+
+        Host.Tap("ShopBtn");
+        ani = RewardPopup();
+        World.Seconds(0.7f);
+        ani.EventExit();
+        World.Seconds(0.6f);
+        Assert.True(ani == null);
+        Assert.Null(World.Find("InAppShop"));
+    }
+
+    [Fact]
+    public void ALostHeartRisesFadesChangesFramesAndIsDestroyed()
+    {
+        World.Boot();
+        GameManager game = World.Game("1001", 0, "#");
+        Transform tile = World.Find("Tile").transform;
+        var heart = new GameObject("Heart");
+        heart.transform.SetParent(tile);
+        heart.transform.localPosition = Vector3.zero;
+        LostHeartAni ani = heart.AddComponent<LostHeartAni>();
+        ani.myImg = heart.AddComponent<SpriteRenderer>();
+        ani.mysprSet = new[] { Host.Spr("heart_0"), Host.Spr("heart_1") };
+
+        PlayerLoop.Run(3);
+        Assert.Same(game.lineSetting.gameBoard.transform, heart.transform.parent);
+        Assert.Equal(tile.position.z - 5, heart.transform.position.z);
+        World.Seconds(0.5f);
+        Assert.Equal("heart_0", ani.myImg.sprite.name);
+        World.Seconds(0.4f);
+        Assert.Equal("heart_1", ani.myImg.sprite.name);
+        Assert.Equal(tile.localPosition.y + 0.1f, heart.transform.localPosition.y, 5);
+        Assert.InRange(ani.myImg.color.a, 0.01f, 0.99f);
+        World.Seconds(0.2f);
+        Assert.True(heart == null);
+    }
+
+    [Fact]
+    public void TheBigMapButtonBouncesUntilItWasUsedThenRests()
+    {
+        World.Boot();
+        World.List();
+        Host.Tap("IslandChapter1");
+        World.Seconds(1);
+        Transform next = World.Find("NextBtn").transform;
+        float min = 0, max = -100;
+        for (int frame = 0; frame < 60; frame++)
+        {
+            PlayerLoop.Run(1);
+            min = System.Math.Min(min, next.localPosition.x);
+            max = System.Math.Max(max, next.localPosition.x);
+        }
+        Assert.Equal(new[] { -57f, -37f }, new[] { min, max });
+
+        Host.Tap("NextBtn");
+        World.Seconds(2);
+        Host.Tap("PrevBtn");
+        PlayerLoop.Run(1);
+        World.Seconds(1);
+        Assert.Equal(-57f, next.localPosition.x);
+    }
+
+    [Fact]
+    public void SceneLoadHoldsTheNextSceneUntilItsAnimationEvent()
+    {
+        World.Boot();
+        World.List();
+        var loader = new GameObject("Loading");
+        loader.AddComponent<SceneLoad>();
+        World.Seconds(1);
+        Assert.Equal("List", SceneManager.GetActiveScene().name);
+
+        loader.SendMessage("GoNextScene");
+        PlayerLoop.Run(1);
+
+        Assert.Equal("NextScene", SceneManager.GetActiveScene().name);
+    }
+}
