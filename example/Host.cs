@@ -454,7 +454,7 @@ public static class Host
     }
 
     /// <summary>Prints the active scene and every active object that shows a sprite, a text or a
-    /// colour, with its path.</summary>
+    /// colour, with its path; what is scaled to nothing shows nothing.</summary>
     public static void PrintScreen(TextWriter output)
     {
         output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
@@ -463,7 +463,7 @@ public static class Host
 
     static void Print(GameObject go, string path, TextWriter output)
     {
-        if (!go.activeSelf) return;
+        if (!go.activeSelf || go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0) return;
         string shown = "";
         Image image = go.GetComponent<Image>();
         if (image != null && image.enabled && image.color.a > 0 && (image.sprite != null || image.color != Color.white))
