@@ -20,13 +20,13 @@ public class GameTests
     /// frame, pen drag off.</summary>
     static void Stroke(GameManager game, params int[] cells)
     {
-        World.Find("Pen").GetComponent<PenDrag>().OnPointerDown(null);
+        Host.Find("Pen").GetComponent<PenDrag>().OnPointerDown(null);
         for (int i = 0; i < cells.Length; i += 2)
         {
             game.pen.position = Camera.main.WorldToScreenPoint(new Vector3(-2.5f + cells[i] + 0.5f, -2.5f + cells[i + 1] + 0.5f, 0));
             PlayerLoop.Run(1);
         }
-        World.Find("Pen").GetComponent<PenDrag>().OnPointerDown(null);
+        Host.Find("Pen").GetComponent<PenDrag>().OnPointerDown(null);
     }
 
     static string Clue(GameObject clue)
@@ -98,11 +98,11 @@ public class GameTests
         Host.Tap("PadRight");
         Assert.Same(lines.selectLineSpr, lines.xTextObjSet[1].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
         Assert.Same(lines.nonSelectLineSpr, lines.xTextObjSet[0].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
-        Assert.Equal("padOff_Right", World.Find("PadRight").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("padOff_Right", Host.Find("PadRight").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
         Host.Down("FillBtn");
         Host.Down("PadDown");
-        Assert.Equal("padOn_Down", World.Find("PadDown").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("padOn_Down", Host.Find("PadDown").GetComponent<UnityEngine.UI.Image>().sprite.name);
         World.Seconds(0.15f);
         Host.Up("PadDown");
         Host.Up("FillBtn");
@@ -120,7 +120,7 @@ public class GameTests
         Assert.Equal(GameManager.TILEINFO.CHECK, game.myNote[1, 1]);
         Assert.Equal(GameManager.TILEINFO.CHECK, game.myNote[1, 0]);
         Assert.Same(lines.selectLineSpr, lines.yTextObjSet[0].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
-        Assert.Equal("crossOn", World.Find("CrossBtn").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("crossOn", Host.Find("CrossBtn").GetComponent<UnityEngine.UI.Image>().sprite.name);
     }
 
     [Fact]
@@ -134,7 +134,7 @@ public class GameTests
         World.Seconds(0.5f);
         Host.Up("PadRight");
 
-        Assert.Equal("padOff_Right", World.Find("PadRight").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("padOff_Right", Host.Find("PadRight").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Equal(-2f, game.padCursor.position.x, 4);
     }
 
@@ -161,8 +161,8 @@ public class GameTests
     public void APenStrokeMarksTheCellsItPassesAndThePenStaysInItsBounds()
     {
         GameManager game = PenGame(picture);
-        Assert.True(World.Find("Pen").activeInHierarchy);
-        Assert.Null(World.Find("PadRight"));
+        Assert.True(Host.Find("Pen").activeInHierarchy);
+        Assert.Null(Host.Find("PadRight"));
 
         Host.Drag("PenHandle", 104, 816);
         Assert.Null(game.dragList);

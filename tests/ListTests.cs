@@ -8,7 +8,7 @@ public class ListTests
 {
     static T Get<T>(string name)
     {
-        return World.Find(name).GetComponent<T>();
+        return Host.Find(name).GetComponent<T>();
     }
 
     static string SpriteOf(string name)
@@ -25,8 +25,8 @@ public class ListTests
         World.Boot();
         World.List(map);
 
-        Assert.Equal(new[] { panel }, new[] { "IslandPanel", "JunglePanel", "SouthPolePanel" }.Where(p => World.Find(p) != null));
-        Assert.Null(World.Find("StagePanel"));
+        Assert.Equal(new[] { panel }, new[] { "IslandPanel", "JunglePanel", "SouthPolePanel" }.Where(p => Host.Find(p) != null));
+        Assert.Null(Host.Find("StagePanel"));
         Assert.Equal(music, Singleton<SoundManager>.GetInstance.bgmSource.clip.name);
     }
 
@@ -41,7 +41,7 @@ public class ListTests
 
         World.List();
 
-        Assert.Null(World.Find("ListPanel"));
+        Assert.Null(Host.Find("ListPanel"));
         Assert.Equal("Harbor", Get<Text>("ChapterName").text);
         Assert.Same(dataBase.mapData["1016"], Get<StageBtn>("StageBtn8").mapData);
     }
@@ -52,11 +52,11 @@ public class ListTests
         DataBase dataBase = World.Boot();
         dataBase.listFadeInEffectOn = true;
         World.List();
-        Assert.NotNull(World.Find("FadeIn"));
+        Assert.NotNull(Host.Find("FadeIn"));
         Assert.False(dataBase.listFadeInEffectOn);
 
         World.List();
-        Assert.Null(World.Find("FadeIn"));
+        Assert.Null(Host.Find("FadeIn"));
     }
 
     static string Count(string chapter)
@@ -74,7 +74,7 @@ public class ListTests
 
         Assert.Equal("num_9", Count("IslandChapter1"));
         Assert.NotEqual(0, list.clearNum);
-        Assert.NotNull(World.Find("FirstTouch"));
+        Assert.NotNull(Host.Find("FirstTouch"));
         Assert.Equal("chapterLock", SpriteOf("IslandChapter2"));
         Assert.False(Get<GoChapterBtn>("IslandChapter2").numObjImage.enabled);
 
@@ -86,7 +86,7 @@ public class ListTests
 
         Assert.Equal("num_8", Count("IslandChapter1"));
         Assert.Equal(0, list.clearNum);
-        Assert.Null(World.Find("FirstTouch"));
+        Assert.Null(Host.Find("FirstTouch"));
         Assert.Equal("chapterOpen", SpriteOf("IslandChapter2"));
         Assert.Equal("num_0", Count("IslandChapter2"));
     }
@@ -101,10 +101,10 @@ public class ListTests
         Host.Tap("IslandChapter2");
         World.Seconds(1);
         Assert.True(dataBase.stagePanelOn);
-        Assert.Null(World.Find("ListPanel"));
+        Assert.Null(Host.Find("ListPanel"));
         Assert.Equal("size10x10", SpriteOf("PuzzleSize"));
         Assert.False(Get<Image>("X5").enabled);
-        Assert.NotNull(World.Find("IslandChapter2Art"));
+        Assert.NotNull(Host.Find("IslandChapter2Art"));
         Assert.Equal("항구", Get<Text>("ChapterName").text);
         Assert.Same(dataBase.mapData["1009"], Get<StageBtn>("StageBtn1").mapData);
 
@@ -114,7 +114,7 @@ public class ListTests
         World.Seconds(1);
         Assert.Equal("size5x5", SpriteOf("PuzzleSize"));
         Assert.True(Get<Image>("X5").enabled);
-        Assert.Equal(new[] { "IslandChapter1Art" }, World.Find("ChapterObj").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name));
+        Assert.Equal(new[] { "IslandChapter1Art" }, Host.Find("ChapterObj").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name));
         Assert.Equal("해변", Get<Text>("ChapterName").text);
         Assert.Equal(2, PlayerPrefs.GetInt("1_Start"));
     }
@@ -199,7 +199,7 @@ public class ListTests
 
     static string[] Marks(string tile)
     {
-        return World.Find(tile).GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name).ToArray();
+        return Host.Find(tile).GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name).ToArray();
     }
 
     [Fact]
@@ -278,7 +278,7 @@ public class ListTests
         Assert.Equal(-2160f, content.localPosition.x, 1);
         Assert.True(Get<Toggle>("Bullet2").isOn);
         Assert.False(Get<Toggle>("Bullet1").isOn);
-        Assert.Null(World.Find("NextBtn"));
+        Assert.Null(Host.Find("NextBtn"));
         Assert.Equal(1, PlayerPrefs.GetInt("BigMapBtnClick"));
 
         Host.Tap("PrevBtn");
@@ -332,7 +332,7 @@ public class ListTests
         Object.FindObjectOfType<ListManager>().clearNum = 5;
         World.Seconds(1);
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_ISLAND_HALF" }, Singleton<GPGSMng>.GetInstance.achievements);
-        Assert.Null(World.Find("GameClearPanel"));
+        Assert.Null(Host.Find("GameClearPanel"));
 
         Singleton<GPGSMng>.GetInstance.achievements.Clear();
         Singleton<DataBase>.GetInstance.curMap = DataBase.MAPLIST.JUNGLE;
@@ -342,19 +342,19 @@ public class ListTests
         World.Seconds(1);
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_JUNGLE_HALF", "YOUR_ACHIEVEMENT_ID_JUNGLE_ALL" }, Singleton<GPGSMng>.GetInstance.achievements);
         Assert.Equal("jungleClearBox", SpriteOf("ClearBox"));
-        Assert.NotNull(World.Find("JunglePanel"));
-        Assert.Null(World.Find("Complete"));
+        Assert.NotNull(Host.Find("JunglePanel"));
+        Assert.Null(Host.Find("Complete"));
         World.Seconds(2.5f);
-        Assert.NotNull(World.Find("Complete"));
-        Assert.NotNull(World.Find("JungleClearAni"));
+        Assert.NotNull(Host.Find("Complete"));
+        Assert.NotNull(Host.Find("JungleClearAni"));
 
         Host.Back();
         World.Seconds(1);
-        Assert.Null(World.Find("GameClearPanel"));
+        Assert.Null(Host.Find("GameClearPanel"));
         SceneManager.LoadScene("List");
         Object.FindObjectOfType<ListManager>().clearNum = 10;
         World.Seconds(1);
-        Assert.Null(World.Find("GameClearPanel"));
+        Assert.Null(Host.Find("GameClearPanel"));
     }
 
     [Fact]
@@ -363,26 +363,26 @@ public class ListTests
         World.Boot();
         PlayerPrefs.SetInt("ClearCount", 30);
         World.List();
-        Assert.NotNull(World.Find("RatePopup"));
+        Assert.NotNull(Host.Find("RatePopup"));
         Assert.Equal(31, PlayerPrefs.GetInt("ClearCount"));
         Assert.Equal("rateBtn_EN", SpriteOf("RateBtn"));
 
         Host.Tap("NextTimeBtn");
         World.Seconds(1);
-        Assert.Null(World.Find("RatePopup"));
+        Assert.Null(Host.Find("RatePopup"));
         Assert.Null(Singleton<DataBase>.GetInstance.pupUpDelegate);
 
         PlayerPrefs.SetInt("ClearCount", 251);
         World.List();
         Host.Tap("RateBtn");
         World.Seconds(1);
-        Assert.Null(World.Find("RatePopup"));
+        Assert.Null(Host.Find("RatePopup"));
         Assert.Equal(1, PlayerPrefs.GetInt("RatePopupOn"));
         Assert.StartsWith("https://play.google.com/", Application.openedURL);
 
         PlayerPrefs.SetInt("ClearCount", 30);
         World.List();
-        Assert.Null(World.Find("RatePopup"));
+        Assert.Null(Host.Find("RatePopup"));
     }
 
     [Fact]
@@ -396,15 +396,15 @@ public class ListTests
 
         Host.Back();
         World.Seconds(1);
-        Assert.Null(World.Find("InAppShop"));
-        Assert.NotNull(World.Find("StagePanel"));
+        Assert.Null(Host.Find("InAppShop"));
+        Assert.NotNull(Host.Find("StagePanel"));
 
         Host.Back();
         World.Seconds(1);
         Assert.False(dataBase.stagePanelOn);
         Assert.Equal(0, dataBase.bigMapZoneNum);
-        Assert.NotNull(World.Find("IslandPanel"));
-        Assert.Null(World.Find("StagePanel"));
+        Assert.NotNull(Host.Find("IslandPanel"));
+        Assert.Null(Host.Find("StagePanel"));
 
         Host.Back();
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -418,7 +418,7 @@ public class ListTests
 
         Host.Tap("ShopBtn");
         World.Seconds(1);
-        Assert.Equal(1f, World.Find("ShopBg").transform.localScale.x);
+        Assert.Equal(1f, Host.Find("ShopBg").transform.localScale.x);
         Host.Tap("Coin40Btn");
         Host.Tap("Coin350Btn");
         Assert.Equal(new[] { "[store] Coin1 refused: not paid", "[store] Coin3 refused: not paid" }, Debug.lines.FindAll(l => l.StartsWith("[store]")));
@@ -426,6 +426,6 @@ public class ListTests
 
         Host.Tap("ShopCloseBtn");
         World.Seconds(1);
-        Assert.Null(World.Find("InAppShop"));
+        Assert.Null(Host.Find("InAppShop"));
     }
 }

@@ -7,7 +7,7 @@ public class PartsTests
 {
     static string SpriteOf(string name)
     {
-        return World.Find(name).GetComponent<Image>().sprite.name;
+        return Host.Find(name).GetComponent<Image>().sprite.name;
     }
 
     static void OpenMain()
@@ -55,7 +55,7 @@ public class PartsTests
     public void TheGullAndTheHelicopterLoopAndTheHelicopterHidesWhileDisabled()
     {
         OpenMain();
-        Image gull = World.Find("Gull").GetComponent<Image>(), helicopter = World.Find("Helicopter").GetComponent<Image>();
+        Image gull = Host.Find("Gull").GetComponent<Image>(), helicopter = Host.Find("Helicopter").GetComponent<Image>();
         Assert.Equal("gull_0", gull.sprite.name);
         World.Seconds(0.25f);
         Assert.Equal("gull_1", gull.sprite.name);
@@ -86,7 +86,7 @@ public class PartsTests
         Assert.False(Singleton<GPGSMng>.GetInstance.bannerShown);
 
         Singleton<DataBase>.GetInstance.pupUpDelegate();
-        Assert.Null(World.Find("ExitPanel"));
+        Assert.Null(Host.Find("ExitPanel"));
         Assert.True(Singleton<GPGSMng>.GetInstance.bannerShown);
         Assert.Null(Singleton<DataBase>.GetInstance.pupUpDelegate);
 
@@ -117,7 +117,7 @@ public class PartsTests
         World.List();
         Assert.Equal(Vector3.zero, Object.FindObjectOfType<CoinView>().transform.localScale);
         World.Game("1001", 0);
-        Assert.Null(World.Find("CoinView"));
+        Assert.Null(Host.Find("CoinView"));
     }
 
     /// <summary>The popup a granted coin purchase opens over the shop: a figure that fades in and
@@ -153,7 +153,7 @@ public class PartsTests
         Vector3 coin = Singleton<DataBase>.GetInstance.coinView.coinPos.position;
         Assert.Equal(new Vector3(coin.x, coin.y, 0), ani.aniObj.transform.localPosition);
         Assert.Equal(Vector3.zero, ani.aniObj.transform.localScale);
-        Assert.Null(World.Find("InAppShop"));
+        Assert.Null(Host.Find("InAppShop"));
         Assert.Contains("[audio] Effects plays eft_GetCoin1 once", Debug.lines);
         World.Seconds(0.6f);
         Assert.True(ani == null);
@@ -164,7 +164,7 @@ public class PartsTests
         ani.EventExit();
         World.Seconds(0.6f);
         Assert.True(ani == null);
-        Assert.Null(World.Find("InAppShop"));
+        Assert.Null(Host.Find("InAppShop"));
     }
 
     [Fact]
@@ -172,7 +172,7 @@ public class PartsTests
     {
         World.Boot();
         GameManager game = World.Game("1001", 0, "#");
-        Transform tile = World.Find("Tile").transform;
+        Transform tile = Host.Find("Tile").transform;
         var heart = new GameObject("Heart");
         heart.transform.SetParent(tile);
         heart.transform.localPosition = Vector3.zero;
@@ -200,7 +200,7 @@ public class PartsTests
         World.List();
         Host.Tap("IslandChapter1");
         World.Seconds(1);
-        Transform next = World.Find("NextBtn").transform;
+        Transform next = Host.Find("NextBtn").transform;
         float min = 0, max = -100;
         for (int frame = 0; frame < 60; frame++)
         {

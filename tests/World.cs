@@ -63,9 +63,4 @@ static class World
         PlayerLoop.Run(3);
         return UnityEngine.Object.FindObjectOfType<GameManager>();
     }
-
-    public static GameObject Find(string name)
-    {
-        return Host.Find(name);
-    }
 }

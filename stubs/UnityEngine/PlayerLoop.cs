@@ -24,7 +24,10 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++)
             {
                 frame++;
-                foreach (MonoBehaviour b in Behaviours())
+                // Behaviours made during the Starts are not started, so they sit out this frame's
+                // Updates as well.
+                List<MonoBehaviour> behaviours = Behaviours();
+                foreach (MonoBehaviour b in behaviours)
                 {
                     if (!b.started && b.enabledFrame < frame && Runs(b))
                     {
@@ -32,7 +35,7 @@ namespace UnityEngine
                         b.Call("Start");
                     }
                 }
-                foreach (MonoBehaviour b in Behaviours())
+                foreach (MonoBehaviour b in behaviours)
                 {
                     if (b.started && Runs(b)) b.Call("Update");
                 }
