@@ -17,7 +17,7 @@ public class DataBaseTests
         Assert.True(bigMap.bigMap);
         Assert.Equal(new[] { 20, 20, 20, 0, 10 }, new[] { bigMap.width, bigMap.height, bigMap.xPos, bigMap.yPos, bigMap.size });
         Assert.Equal(new List<int> { 1 }, bigMap.completeDivision);
-        Assert.Equal(36, dataBase.mapData.Count);
+        Assert.Equal(270, dataBase.mapData.Count);
         Assert.True(Singleton<GPGSMng>.GetInstance.signedIn);
         Assert.Contains("[AdMob] started", Debug.lines);
     }

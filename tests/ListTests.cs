@@ -163,7 +163,7 @@ public class ListTests
         StageBtn cleared = Get<StageBtn>("StageBtn1"), saved = Get<StageBtn>("StageBtn2"), fresh = Get<StageBtn>("StageBtn3");
         Assert.Equal("Fish", cleared.imageName.text);
         Assert.True(cleared.nameBoard.activeSelf);
-        Assert.Equal(new Rect(0, 35, 5, 5), cleared.clrImg.sprite.rect);
+        Assert.Equal(new Rect(0, 520, 5, 5), cleared.clrImg.sprite.rect);
         Assert.Equal(0f, cleared.btnImg.color.a);
         Assert.False(cleared.saveImg.enabled);
         Assert.True(saved.saveImg.enabled);
@@ -190,10 +190,10 @@ public class ListTests
         Assert.Equal(5, Object.FindObjectOfType<GameManager>().width);
     }
 
-    static void OpenChapter1()
+    static void OpenChapter(int chapter)
     {
         World.List();
-        Host.Tap("IslandChapter1");
+        Host.Tap("IslandChapter" + chapter);
         World.Seconds(1);
     }
 
@@ -208,7 +208,7 @@ public class ListTests
         World.Boot();
         PlayerPrefs.SetInt("1901_2", 1);
         PlayerPrefs.SetInt("Save_1901_3", 1);
-        OpenChapter1();
+        OpenChapter(1);
 
         Assert.Equal(Color.black, Get<Image>("BigMapBtn1").color);
         Assert.False(Get<Button>("BigMapBtn1").interactable);
@@ -216,13 +216,13 @@ public class ListTests
         Assert.Empty(Marks("BigMapBtn2"));
         Assert.Equal(new[] { "QuestionMark", "SaveMark" }, Marks("BigMapBtn3"));
         Assert.Equal(new[] { "QuestionMark" }, Marks("BigMapBtn4"));
-        Assert.Equal("bigMapAtlas 0,0 20x20", SpriteOf("BigMapBg"));
+        Assert.Equal("bigMapAtlas 0,40 20x20", SpriteOf("BigMapBg"));
 
         PlayerPrefs.SetInt("1901_3", 1);
         PlayerPrefs.SetInt("1901_4", 1);
         Host.Tap("BackBtn");
         World.Seconds(1);
-        OpenChapter1();
+        OpenChapter(1);
         Assert.Equal(1, PlayerPrefs.GetInt("1901"));
         Assert.Empty(Marks("BigMapBtn3"));
         World.Seconds(3);
@@ -241,7 +241,7 @@ public class ListTests
     {
         World.Boot();
         PlayerPrefs.SetInt("Coin", 4);
-        OpenChapter1();
+        OpenChapter(1);
         Assert.Equal("num_5", Get<UnLockBtn>("BigMapUnLockBtn").numImg.sprite.name);
 
         Host.Tap("BigMapUnLockBtn");
@@ -270,7 +270,7 @@ public class ListTests
     public void PagesMoveByButtonsAndSwipesWithTheirBullets()
     {
         World.Boot();
-        OpenChapter1();
+        OpenChapter(1);
         Transform content = Get<ScrollRect>("StageScroll").content;
 
         Host.Tap("NextBtn");
@@ -302,7 +302,7 @@ public class ListTests
     {
         DataBase dataBase = World.Boot();
         dataBase.bigMapZoneNum = 3;
-        OpenChapter1();
+        OpenChapter(1);
         var pages = Get<UnityEngine.UI.Extensions.ScrollViewOption>("StageScroll");
         Transform content = pages.GetComponent<ScrollRect>().content;
         Assert.Equal(1, pages.CurrentPage);
@@ -324,22 +324,31 @@ public class ListTests
         Assert.Equal(-2160f, content.localPosition.x, 1);
     }
 
+    /// <summary>Writes the keys that play writes for the map's first chapters: each stage, each
+    /// big-map tile but the preset one, and each chapter's unlock.</summary>
+    static void FinishChapters(int map, int count)
+    {
+        for (int chapter = 1; chapter <= count; chapter++)
+        {
+            for (int stage = 1; stage <= 8; stage++) PlayerPrefs.SetInt(map + ((chapter - 1) * 8 + stage).ToString("000"), 1);
+            for (int tile = 2; tile <= 4; tile++) PlayerPrefs.SetInt(map + "9" + chapter.ToString("00") + "_" + tile, 1);
+            PlayerPrefs.SetInt(map + "_Ch" + chapter, 1);
+        }
+    }
+
     [Fact]
     public void AchievementsAtFiveAndTenChaptersAndTheMapClearEventOnce()
     {
         World.Boot();
-        SceneManager.LoadScene("List");
-        Object.FindObjectOfType<ListManager>().clearNum = 5;
-        World.Seconds(1);
+        FinishChapters(1, 5);
+        World.List();
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_ISLAND_HALF" }, Singleton<GPGSMng>.GetInstance.achievements);
         Assert.Null(Host.Find("GameClearPanel"));
 
         Singleton<GPGSMng>.GetInstance.achievements.Clear();
-        Singleton<DataBase>.GetInstance.curMap = DataBase.MAPLIST.JUNGLE;
         Singleton<DataBase>.GetInstance.stagePanelOn = true;
-        SceneManager.LoadScene("List");
-        Object.FindObjectOfType<ListManager>().clearNum = 10;
-        World.Seconds(1);
+        FinishChapters(2, 10);
+        World.List(DataBase.MAPLIST.JUNGLE);
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_JUNGLE_HALF", "YOUR_ACHIEVEMENT_ID_JUNGLE_ALL" }, Singleton<GPGSMng>.GetInstance.achievements);
         Assert.Equal("jungleClearBox", SpriteOf("ClearBox"));
         Assert.NotNull(Host.Find("JunglePanel"));
@@ -351,10 +360,24 @@ public class ListTests
         Host.Back();
         World.Seconds(1);
         Assert.Null(Host.Find("GameClearPanel"));
-        SceneManager.LoadScene("List");
-        Object.FindObjectOfType<ListManager>().clearNum = 10;
-        World.Seconds(1);
+        World.List(DataBase.MAPLIST.JUNGLE);
         Assert.Null(Host.Find("GameClearPanel"));
+    }
+
+    [Fact]
+    public void AThirtyWideChapterShowsItsBadgeAndItsStageOpensAThirtyBoard()
+    {
+        World.Boot();
+        PlayerPrefs.SetInt("1_Ch9", 1);
+        OpenChapter(9);
+        Assert.Equal("size30x30", SpriteOf("PuzzleSize"));
+
+        Host.Tap("StageBtn1");
+        PlayerLoop.Run(3);
+        LineSetting lines = Object.FindObjectOfType<LineSetting>();
+        Assert.Equal(30, lines.gameManager.width);
+        Assert.Equal(30, lines.xTextObjSet.Length);
+        Assert.Equal(30, lines.yTextObjSet.Length);
     }
 
     [Fact]
@@ -390,7 +413,7 @@ public class ListTests
     {
         DataBase dataBase = World.Boot();
         dataBase.bigMapZoneNum = 2;
-        OpenChapter1();
+        OpenChapter(1);
         Host.Tap("ShopBtn");
         World.Seconds(1);
 
