@@ -316,6 +316,9 @@ public static class Host
         game.checkSpr = Spr("cross");
         game.padCursor = SpriteObj("PadCursor", lines.gameBoard.transform, "cursor").transform;
         game.miniMapViewObj = Img("MiniMapView", Obj("MiniMap", root).transform, "miniMapView").transform;
+        game.lostHeartPrefab = SpriteObj("LostHeart", prefabs, "heart").gameObject.AddComponent<LostHeartAni>();
+        game.lostHeartPrefab.myImg = game.lostHeartPrefab.GetComponent<SpriteRenderer>();
+        game.lostHeartPrefab.mysprSet = Sprs("heart_", 2);
 
         GameUImanager ui = Add<GameUImanager>("GameUImanager", root);
         ui.gameManager = game;

@@ -41,6 +41,8 @@ public class GameManager : MonoBehaviour
     // The pen lives in screen space; PenMove drags it.
     public Transform pen;
     public Transform miniMapViewObj;
+    // Made on a tile filled where the picture has none.
+    public LostHeartAni lostHeartPrefab;
 
     public int width;
     public int height;
@@ -176,7 +178,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The first tile of a stroke toggles between EMPTY and the mark of the fill mode; the tiles
-    /// after it take the state it got. A tile holding the other mark is left alone.
+    /// after it take the state it got. A tile holding the other mark is left alone. Filling a tile
+    /// the picture does not have plays the lost heart on it.
     /// </summary>
     void TileMark(int x, int y)
     {
@@ -197,6 +200,14 @@ public class GameManager : MonoBehaviour
         if (strokeInfo == TILEINFO.TRUE)
         {
             tileSet[x, y].sprite = fillSpr;
+            if (colorSet[x, y] == Color.white)
+            {
+                LostHeartAni heart = Instantiate(lostHeartPrefab);
+                heart.transform.SetParent(tileSet[x, y].transform);
+                heart.transform.localPosition = Vector3.zero;
+                heart.transform.localScale = Vector3.one;
+                heart.gameBoard = lineSetting.gameBoard.transform;
+            }
         }
         else if (strokeInfo == TILEINFO.CHECK)
         {

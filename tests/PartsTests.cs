@@ -168,29 +168,33 @@ public class PartsTests
     }
 
     [Fact]
-    public void ALostHeartRisesFadesChangesFramesAndIsDestroyed()
+    public void AWrongFillMakesALostHeartThatRisesFadesChangesFramesAndIsGoneARightFillMakesNone()
     {
         World.Boot();
-        GameManager game = World.Game("1001", 0, "#");
-        Transform tile = Host.Find("Tile").transform;
-        var heart = new GameObject("Heart");
-        heart.transform.SetParent(tile);
-        heart.transform.localPosition = Vector3.zero;
-        LostHeartAni ani = heart.AddComponent<LostHeartAni>();
-        ani.myImg = heart.AddComponent<SpriteRenderer>();
-        ani.mysprSet = new[] { Host.Spr("heart_0"), Host.Spr("heart_1") };
+        GameManager game = World.Game("1001", 0, "#.", ".#");
+        Host.Tap("PadRight");
+        Host.Tap("FillBtn");
+        LostHeartAni ani = Object.FindObjectOfType<LostHeartAni>();
+        Transform tile = ani.transform.parent;
+        Assert.Equal(tile.position, ani.transform.position);
 
         PlayerLoop.Run(3);
-        Assert.Same(game.lineSetting.gameBoard.transform, heart.transform.parent);
-        Assert.Equal(tile.position.z - 5, heart.transform.position.z);
+        Assert.Same(game.lineSetting.gameBoard.transform, ani.transform.parent);
+        Assert.Equal(tile.position.z - 5, ani.transform.position.z);
         World.Seconds(0.5f);
         Assert.Equal("heart_0", ani.myImg.sprite.name);
         World.Seconds(0.4f);
         Assert.Equal("heart_1", ani.myImg.sprite.name);
-        Assert.Equal(tile.localPosition.y + 0.1f, heart.transform.localPosition.y, 5);
+        Assert.Equal(tile.localPosition.y + 0.1f, ani.transform.localPosition.y, 5);
         Assert.InRange(ani.myImg.color.a, 0.01f, 0.99f);
         World.Seconds(0.2f);
-        Assert.True(heart == null);
+        Assert.True(ani == null);
+        Assert.Equal(GameManager.TILEINFO.TRUE, game.myNote[1, 4]);
+
+        Host.Tap("PadLeft");
+        Host.Tap("FillBtn");
+        PlayerLoop.Run(1);
+        Assert.Null(Object.FindObjectOfType<LostHeartAni>());
     }
 
     [Fact]
