@@ -227,6 +227,11 @@ public static class Host
         CoinView coinView = Add<CoinView>("CoinView", root);
         coinView.coinPos = Img("CoinPos", coinView.transform, "coin").rectTransform;
         coinView.coinPos.localPosition = new Vector3(600, 1200, 0);
+        coinView.num1000Img = Img("Num1000", coinView.transform, null);
+        coinView.num100Img = Img("Num100", coinView.transform, null);
+        coinView.num10Img = Img("Num10", coinView.transform, null);
+        coinView.num1Img = Img("Num1", coinView.transform, null);
+        coinView.num = Sprs("num_", 10);
         coinView.inAppShopOnBtn = Btn("NoAdBtn", coinView.transform, null);
 
         InAppShop shop = Add<InAppShop>("InAppShop", root);

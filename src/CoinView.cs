@@ -77,6 +77,23 @@ public class CoinView : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Shows PlayerPrefs "Coin" on the four digit images every frame, so a payment shows at once.
+    /// Zeros before the first other digit are hidden; a balance of 0 shows one 0.
+    /// </summary>
+    void Update()
+    {
+        int coin = PlayerPrefs.GetInt("Coin");
+        Image[] numImgSet = { num1Img, num10Img, num100Img, num1000Img };
+        int unit = 1;
+        for (int i = 0; i < numImgSet.Length; i++)
+        {
+            numImgSet[i].sprite = num[coin / unit % 10];
+            numImgSet[i].enabled = i == 0 || coin >= unit;
+            unit *= 10;
+        }
+    }
+
     public void NoAdPurchaseOn()
     {
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_BtnClick);

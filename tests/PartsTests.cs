@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -118,6 +119,32 @@ public class PartsTests
         Assert.Equal(Vector3.zero, Object.FindObjectOfType<CoinView>().transform.localScale);
         World.Game("1001", 0);
         Assert.Null(Host.Find("CoinView"));
+    }
+
+    static string[] Digits()
+    {
+        return new[] { "Num1000", "Num100", "Num10", "Num1" }.Select(n => Host.Find(n).GetComponent<Image>()).Where(i => i.enabled).Select(i => i.sprite.name).ToArray();
+    }
+
+    [Fact]
+    public void TheCoinViewShowsTheBalanceAndAPaymentAtOnceWithoutLeadingZeros()
+    {
+        World.Boot();
+        World.List();
+        Assert.Equal(new[] { "num_3", "num_5" }, Digits());
+
+        Host.Tap("IslandChapter1");
+        World.Seconds(1);
+        Host.Tap("UnLockBtn1");
+        PlayerLoop.Run(1);
+        Assert.Equal(new[] { "num_3", "num_4" }, Digits());
+
+        PlayerPrefs.SetInt("Coin", 1203);
+        PlayerLoop.Run(1);
+        Assert.Equal(new[] { "num_1", "num_2", "num_0", "num_3" }, Digits());
+        PlayerPrefs.SetInt("Coin", 0);
+        PlayerLoop.Run(1);
+        Assert.Equal(new[] { "num_0" }, Digits());
     }
 
     /// <summary>The popup a granted coin purchase opens over the shop: a figure that fades in and
