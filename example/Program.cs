@@ -30,7 +30,12 @@ public static class Program
         while (i < args.Length)
         {
             string step = args[i++];
-            if (step == "tap") Host.Tap(args[i++]);
+            if ((step == "tap" || step == "down" || step == "up" || step == "drag") && Host.Find(args[i]) == null)
+            {
+                Console.WriteLine("no active object is named " + args[i]);
+                i += step == "drag" ? 3 : 1;
+            }
+            else if (step == "tap") Host.Tap(args[i++]);
             else if (step == "down") Host.Down(args[i++]);
             else if (step == "up") Host.Up(args[i++]);
             else if (step == "drag")
