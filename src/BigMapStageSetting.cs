@@ -216,12 +216,14 @@ public class BigMapStageSetting : MonoBehaviour
 
         for (int _line = 0; _line < heightLineSet.Length; _line++)
         {
+            DOTween.Kill(heightLineSet[_line].GetComponent<Image>());
             heightLineSet[_line].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
             heightLineSet[_line].sizeDelta = new Vector2(_width, heightLineSet[_line].sizeDelta.y);
         }
 
         for (int _line = 0; _line < widthLineSet.Length; _line++)
         {
+            DOTween.Kill(widthLineSet[_line].GetComponent<Image>());
             widthLineSet[_line].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
             widthLineSet[_line].sizeDelta = new Vector2(widthLineSet[_line].sizeDelta.x, _width);
         }
@@ -237,6 +239,7 @@ public class BigMapStageSetting : MonoBehaviour
         for (int _reset = 0; _reset < bigMapBtnSet.Length; _reset++)
         {
             bigMapBtnSet[_reset].GetComponent<Button>().interactable = true;
+            DOTween.Kill(bigMapBtnSet[_reset].GetComponent<Image>());
             bigMapBtnSet[_reset].GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 
             if(bigMapBtnSet[_reset].transform.childCount != 0)

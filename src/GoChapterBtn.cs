@@ -213,11 +213,29 @@ public class GoChapterBtn : MonoBehaviour
             Singleton<DataBase>.GetInstance.stagePanelOn = true;
             listManager.StagePanelOn(stageKey, bigMapKey);
         }
-        else
+        else if (PreviousChapterClear())
         {
-            // Clicking a locked chapter writes its unlock key and redraws the button.
+            // Clicking a locked chapter whose previous chapter is finished writes its unlock key
+            // and redraws the button.
             PlayerPrefs.SetInt(_sceneNum.ToString() + "_Ch" + chapterNum.ToString(), 1);
             StartCoroutine(btnSetting());
         }
+    }
+
+    /// <summary>
+    /// True when the chapter before this one in the same map has all its stages and its big map
+    /// cleared, the count that is treated as a finished chapter.
+    /// </summary>
+    private bool PreviousChapterClear()
+    {
+        foreach (GoChapterBtn chapterBtn in transform.parent.gameObject.GetComponentsInChildren<GoChapterBtn>())
+        {
+            if (chapterBtn.maplist == maplist && chapterBtn.chapterNum == chapterNum - 1)
+            {
+                return chapterBtn.NormalMapClearCheck() + chapterBtn.BigMapClearCheck() == chapterBtn.stageKey.Length + 1;
+            }
+        }
+
+        return false;
     }
 }

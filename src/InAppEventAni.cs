@@ -17,6 +17,7 @@ public class InAppEventAni : MonoBehaviour
     public GameObject Get350CoinObj;
     public RectTransform targetPos;
     int plusCoin;
+    Sequence mySequence;
 
     void Start()
     {
@@ -64,7 +65,7 @@ public class InAppEventAni : MonoBehaviour
 
         RectTransform myPos = aniObj.GetComponent<RectTransform>();
 
-        Sequence mySequence = DOTween.Sequence();
+        mySequence = DOTween.Sequence();
 
         // Timeline: 0 to 1 s move to the centre while scaling to 2; 1 to 1.5 s hold; 1.5 to 2.5 s
         // move to the coin with X and Y on separate eases while shrinking to 0.
@@ -93,9 +94,9 @@ public class InAppEventAni : MonoBehaviour
     //for event onclick IEvent
     public void EventExit()
     {
-        // Stops the frame coroutine, but a sequence that has already started is not killed and
-        // keeps running.
+        // Stops the frame coroutine and kills a sequence that has already started.
         StopAllCoroutines();
+        mySequence.Kill();
 
         Singleton<DataBase>.GetInstance.coinView.inAppShop.SetActive(false);
         

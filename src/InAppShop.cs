@@ -10,7 +10,7 @@ public class InAppShop : MonoBehaviour {
 
     public RectTransform shopBgImg;
     public RectTransform[] myObj;
-    public Vector2 shopBgSize = Vector2.zero;
+    public Vector3 shopBgSize = Vector3.zero;
 	// Use this for initialization
 	void Awake () {        
         // Keeps the scale set in the editor as the size to grow back to on each open.

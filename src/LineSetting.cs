@@ -352,7 +352,7 @@ public class LineSetting : MonoBehaviour
         for (int i = 0; i <= height; i++)
         {
             GameObject gameObject = Instantiate(line) as GameObject;
-            gameObject.transform.position = new Vector3(mapSize / 2f, (float)i * num, -2f) + gameParent.transform.position;
+            gameObject.transform.position = new Vector3(mapSize / 2f, (float)i * num2, -2f) + gameParent.transform.position;
             gameObject.transform.localScale = new Vector3(mapSize * 100f, pixelSize, 0f);
             if (i == 0 || i == height)
             {
@@ -375,7 +375,7 @@ public class LineSetting : MonoBehaviour
         for (int j = 0; j <= width; j++)
         {
             GameObject gameObject2 = Instantiate(line) as GameObject;
-            gameObject2.transform.position = new Vector3((float)j * num2, mapSize / 2f, -2f) + gameParent.transform.position;
+            gameObject2.transform.position = new Vector3((float)j * num, mapSize / 2f, -2f) + gameParent.transform.position;
             gameObject2.transform.localScale = new Vector3(pixelSize, mapSize * 100f, 0f);
             if (j == 0 || j == width)
             {
@@ -458,15 +458,15 @@ public class LineSetting : MonoBehaviour
 
     /// <summary>
     /// Creates clue objects, fills answer from colorSet and builds the first clue text. Marker
-    /// arrays hold width/5-1 entries. For example, width 15 gives 2 markers, at 5 and 10.
+    /// arrays hold (width-1)/5 entries. For example, width 15 gives 2 markers, at 5 and 10.
     /// </summary>
     private void TextSetting(int width, int height)
     {
         mapSize = gamePanel.transform.localScale.x * gameBoard.transform.localScale.x;
         xTextObjSet = new GameObject[width];
         yTextObjSet = new GameObject[height];
-        xTextLineObjSet = new GameObject[width / 5 - 1];
-        yTextLineObjSet = new GameObject[height / 5 - 1];
+        xTextLineObjSet = new GameObject[(width - 1) / 5];
+        yTextLineObjSet = new GameObject[(height - 1) / 5];
         float num = mapSize / width;
         float num2 = mapSize / height;
         int num3 = 0;
@@ -528,9 +528,9 @@ public class LineSetting : MonoBehaviour
                 yTextLineObjSet[num9] = (Instantiate(textLineObj) as GameObject);
                 yTextLineObjSet[num9].transform.SetParent(yTextSet.transform);
                 yTextLineObjSet[num9].transform.localPosition = new Vector3(0.15f, -mapSize / 2f + num2 * (float)num8, 2f);
-                // Row markers count down from the top, so their sprite index is mirrored: (height
-                // - num8)/5 - 1.
-                yTextLineObjSet[num9].GetComponent<SpriteRenderer>().sprite = numSpr[(height - num8) / 5 - 1];
+                // Row markers count down from the top, so their sprite index is mirrored: the five-row
+                // group from the top that holds the row above the marker, (height - num8 - 1)/5.
+                yTextLineObjSet[num9].GetComponent<SpriteRenderer>().sprite = numSpr[(height - num8 - 1) / 5];
                 yTextLineObjSet[num9].SetActive(false);
             }
             AxisYCheck(k);

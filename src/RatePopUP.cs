@@ -78,6 +78,7 @@ public class RatePopUP : MonoBehaviour
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.logicapp");
         myTransform.DOScale(0f, 0.5f).SetEase(Ease.InBack).OnComplete(delegate ()
         {
+            DataBase.GetInstance.pupUpDelegate = null;
             rateObj.SetActive(false);
         });
     }

@@ -41,6 +41,16 @@ public class GameTests
 
         Assert.Equal(new[] { "1", "1 2", "5", "0", "2 1" }, game.lineSetting.yTextObjSet.Select(Clue));
         Assert.Equal(new[] { "1\n2", "1\n1\n1", "1", "1\n2", "2" }, game.lineSetting.xTextObjSet.Select(Clue));
+
+        DataBase.MapData data = Singleton<DataBase>.GetInstance.mapData["1002"];
+        data.width = 7;
+        data.height = 12;
+        game = World.Game("1002", 0, "#");
+        Assert.Equal("0", Clue(game.lineSetting.xTextObjSet[6]));
+        Assert.Equal(2, game.lineSetting.yTextLineObjSet.Length);
+        Transform[] tiles = game.lineSetting.gameBoard.transform.Cast<Transform>().Where(t => t.name == "Tile").ToArray();
+        Assert.Equal((tiles[0].position.y + tiles[1].position.y) / 2, game.lineSetting.lineXSet[0].position.y, 4);
+        Assert.Equal((tiles[0].position.x + tiles[12].position.x) / 2, game.lineSetting.lineYSet[0].position.x, 4);
     }
 
     [Fact]

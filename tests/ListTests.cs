@@ -136,11 +136,17 @@ public class ListTests
     }
 
     [Fact]
-    public void ALockedChapterClickUnlocksIt()
+    public void ALockedChapterClickUnlocksItOnceTheChapterBeforeIsFinished()
     {
         DataBase dataBase = World.Boot();
         World.List();
 
+        Host.Tap("IslandChapter2");
+        World.Seconds(0.5f);
+        Assert.False(PlayerPrefs.HasKey("1_Ch2"));
+        Assert.Equal("chapterLock", SpriteOf("IslandChapter2"));
+
+        FinishChapters(1, 1);
         Host.Tap("IslandChapter2");
         World.Seconds(0.5f);
 
@@ -295,6 +301,13 @@ public class ListTests
         World.Seconds(2);
         Assert.Equal(-2160f, content.localPosition.x, 1);
         Assert.True(Get<Toggle>("Bullet2").isOn);
+
+        var pages = Get<UnityEngine.UI.Extensions.ScrollViewOption>("StageScroll");
+        pages.PrevButton = null;
+        pages.PreviousScreen();
+        World.Seconds(2);
+        Assert.Equal(0f, content.localPosition.x, 1);
+        Assert.NotNull(Host.Find("NextBtn"));
     }
 
     [Fact]
@@ -320,6 +333,13 @@ public class ListTests
 
         pages.RemoveChild(2, out GameObject removed);
         Assert.Same(page, removed);
+        Assert.Equal(1, pages.CurrentPage);
+        Assert.Equal(-2160f, content.localPosition.x, 1);
+
+        pages.PreviousScreen();
+        World.Seconds(2);
+        pages.gameObject.SetActive(false);
+        pages.gameObject.SetActive(true);
         Assert.Equal(1, pages.CurrentPage);
         Assert.Equal(-2160f, content.localPosition.x, 1);
     }
@@ -441,7 +461,7 @@ public class ListTests
 
         Host.Tap("ShopBtn");
         World.Seconds(1);
-        Assert.Equal(1f, Host.Find("ShopBg").transform.localScale.x);
+        Assert.Equal(Vector3.one, Host.Find("ShopBg").transform.localScale);
         Host.Tap("Coin40Btn");
         Host.Tap("Coin350Btn");
         Assert.Equal(new[] { "[store] Coin1 refused: not paid", "[store] Coin3 refused: not paid" }, Debug.lines.FindAll(l => l.StartsWith("[store]")));

@@ -129,6 +129,15 @@ namespace DG.Tweening
         }
     }
 
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is, without its OnComplete; no tween is ignored.</summary>
+        public static void Kill(this Tween t)
+        {
+            if (t != null) DOTween.active.Remove(t);
+        }
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween

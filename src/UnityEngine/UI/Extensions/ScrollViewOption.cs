@@ -73,7 +73,8 @@ namespace UnityEngine.UI.Extensions
 
         /// <summary>
         /// OnEnable runs before Start on first enable, so it only sets the page index, the bullets
-        /// and position 0. It does not touch _positions.
+        /// and position 0; on a later enable it also moves to the starting page. It does not touch
+        /// _positions.
         /// </summary>
         void OnEnable()
         {
@@ -90,6 +91,8 @@ namespace UnityEngine.UI.Extensions
 
             if (_currentScreen == 0)
                 _scroll_rect.horizontalNormalizedPosition = 0.0f;
+            else if (_screens > 1)
+                _scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
 
             ChangeBulletsInfo(_currentScreen);
         }
@@ -179,22 +182,22 @@ namespace UnityEngine.UI.Extensions
                 _fastSwipeCounter++;
             }
 
-            // Both buttons are used unconditionally, so both must be assigned. Next shows only on
-            // the first page, Prev on any other. The swap runs once per change.
+            // Next shows only on the first page, Prev on any other; either button may be left
+            // unassigned. With both assigned the swap runs once per change.
             if (_currentScreen == 0)
             {
-                if (PrevButton.activeSelf)
+                if (!PrevButton || PrevButton.activeSelf)
                 {
-                    NextButton.SetActive(true);
-                    PrevButton.SetActive(false);
+                    if (NextButton) NextButton.SetActive(true);
+                    if (PrevButton) PrevButton.SetActive(false);
                 }
             }
             else
             {
-                if (NextButton.activeSelf)
+                if (!NextButton || NextButton.activeSelf)
                 {
-                    NextButton.SetActive(false);
-                    PrevButton.SetActive(true);
+                    if (NextButton) NextButton.SetActive(false);
+                    if (PrevButton) PrevButton.SetActive(true);
                 }
 
             }
