@@ -341,57 +341,55 @@ public class LineSetting : MonoBehaviour
     private void LineSettingStart(int width, int height)
     {
         mapSize = gameParent.transform.localScale.x * gamePanel.transform.localScale.x * gameBoard.transform.localScale.x;
-        float num = mapSize / width;
-        float num2 = mapSize / height;
-
-        Vector3 originPos = gameParent.transform.position;
+        float cellWidth = mapSize / width;
+        float cellHeight = mapSize / height;
 
         // 640f / Screen.height gives roughly one screen pixel in world units at a 640-unit
         // reference. For example, a 1280-pixel-tall screen gives 0.5.
         float pixelSize = 640f / Screen.height;
         for (int i = 0; i <= height; i++)
         {
-            GameObject gameObject = Instantiate(line) as GameObject;
-            gameObject.transform.position = new Vector3(mapSize / 2f, (float)i * num2, -2f) + gameParent.transform.position;
-            gameObject.transform.localScale = new Vector3(mapSize * 100f, pixelSize, 0f);
+            GameObject lineObj = Instantiate(line);
+            lineObj.transform.position = new Vector3(mapSize / 2f, i * cellHeight, -2f) + gameParent.transform.position;
+            lineObj.transform.localScale = new Vector3(mapSize * 100f, pixelSize, 0f);
             if (i == 0 || i == height)
             {
-                gameObject.GetComponent<SpriteRenderer>().color = Color.black;
-                gameObject.transform.localScale += new Vector3(0, pixelSize, 0);
+                lineObj.GetComponent<SpriteRenderer>().color = Color.black;
+                lineObj.transform.localScale += new Vector3(0, pixelSize, 0);
             }
             else if (i % 5 == 0)
             {
-                gameObject.GetComponent<SpriteRenderer>().color = midColor;
-                gameObject.transform.localScale += new Vector3(0, pixelSize, 0);
+                lineObj.GetComponent<SpriteRenderer>().color = midColor;
+                lineObj.transform.localScale += new Vector3(0, pixelSize, 0);
             }
             else
             {
                 // Only the thin inner lines are collected, because LineSizeSetting rescales just
                 // these to keep them one pixel thick under zoom.
-                lineXSet.Add(gameObject.transform);
+                lineXSet.Add(lineObj.transform);
             }
-            gameObject.transform.SetParent(gameBoard.transform);
+            lineObj.transform.SetParent(gameBoard.transform);
         }
         for (int j = 0; j <= width; j++)
         {
-            GameObject gameObject2 = Instantiate(line) as GameObject;
-            gameObject2.transform.position = new Vector3((float)j * num, mapSize / 2f, -2f) + gameParent.transform.position;
-            gameObject2.transform.localScale = new Vector3(pixelSize, mapSize * 100f, 0f);
+            GameObject lineObj = Instantiate(line);
+            lineObj.transform.position = new Vector3(j * cellWidth, mapSize / 2f, -2f) + gameParent.transform.position;
+            lineObj.transform.localScale = new Vector3(pixelSize, mapSize * 100f, 0f);
             if (j == 0 || j == width)
             {
-                gameObject2.GetComponent<SpriteRenderer>().color = Color.black;
-                gameObject2.transform.localScale += new Vector3(pixelSize, 0f, 0f);
+                lineObj.GetComponent<SpriteRenderer>().color = Color.black;
+                lineObj.transform.localScale += new Vector3(pixelSize, 0f, 0f);
             }
             else if (j % 5 == 0)
             {
-                gameObject2.GetComponent<SpriteRenderer>().color = midColor;
-                gameObject2.transform.localScale += new Vector3(pixelSize, 0f, 0f);
+                lineObj.GetComponent<SpriteRenderer>().color = midColor;
+                lineObj.transform.localScale += new Vector3(pixelSize, 0f, 0f);
             }
             else
             {
-                lineYSet.Add(gameObject2.transform);
+                lineYSet.Add(lineObj.transform);
             }
-            gameObject2.transform.SetParent(gameBoard.transform);
+            lineObj.transform.SetParent(gameBoard.transform);
         }
     }
 
@@ -414,43 +412,43 @@ public class LineSetting : MonoBehaviour
     public void TextPosChange()
     {
         mapSize = gamePanel.transform.localScale.x * gameBoard.transform.localScale.x;
-        float num = mapSize / width;
-        float num2 = mapSize / height;
+        float cellWidth = mapSize / width;
+        float cellHeight = mapSize / height;
         for (int i = 0; i < width; i++)
         {
-            xTextObjSet[i].transform.localPosition = new Vector3(-mapSize / 2f + num * (float)i + num / 2f, 0f, 0f);
-            int num3 = i + 1;
-            // A marker sits after every fifth cell except the last edge. Index num3/5-1 maps 5 to
-            // 0, 10 to 1 and so on.
-            if (num3 % 5 == 0 && num3 != width)
+            xTextObjSet[i].transform.localPosition = new Vector3(-mapSize / 2f + cellWidth * i + cellWidth / 2f, 0f, 0f);
+            int lineIndex = i + 1;
+            // A marker sits after every fifth cell except the last edge. Index lineIndex/5-1 maps 5
+            // to 0, 10 to 1 and so on.
+            if (lineIndex % 5 == 0 && lineIndex != width)
             {
-                int num4 = num3 / 5 - 1;
-                xTextLineObjSet[num4].transform.localPosition = new Vector3(-mapSize / 2f + num * (float)num3, -0.15f, 2.5f);
+                int markerIndex = lineIndex / 5 - 1;
+                xTextLineObjSet[markerIndex].transform.localPosition = new Vector3(-mapSize / 2f + cellWidth * lineIndex, -0.15f, 2.5f);
                 if (gameBoard.transform.localScale.x == 1f)
                 {
-                    xTextLineObjSet[num4].SetActive(false);
+                    xTextLineObjSet[markerIndex].SetActive(false);
                 }
                 else
                 {
-                    xTextLineObjSet[num4].SetActive(true);
+                    xTextLineObjSet[markerIndex].SetActive(true);
                 }
             }
         }
         for (int j = 0; j < height; j++)
         {
-            yTextObjSet[j].transform.localPosition = new Vector3(0f, -mapSize / 2f + num2 / 2f + num2 * (float)j, 0f);
-            int num5 = j + 1;
-            if (num5 % 5 == 0 && num5 != height)
+            yTextObjSet[j].transform.localPosition = new Vector3(0f, -mapSize / 2f + cellHeight / 2f + cellHeight * j, 0f);
+            int lineIndex = j + 1;
+            if (lineIndex % 5 == 0 && lineIndex != height)
             {
-                int num6 = num5 / 5 - 1;
-                yTextLineObjSet[num6].transform.localPosition = new Vector3(0.15f, -mapSize / 2f + num2 * (float)num5, 2.5f);
+                int markerIndex = lineIndex / 5 - 1;
+                yTextLineObjSet[markerIndex].transform.localPosition = new Vector3(0.15f, -mapSize / 2f + cellHeight * lineIndex, 2.5f);
                 if (gameBoard.transform.localScale.x == 1f)
                 {
-                    yTextLineObjSet[num6].SetActive(false);
+                    yTextLineObjSet[markerIndex].SetActive(false);
                 }
                 else
                 {
-                    yTextLineObjSet[num6].SetActive(true);
+                    yTextLineObjSet[markerIndex].SetActive(true);
                 }
             }
         }
@@ -467,40 +465,38 @@ public class LineSetting : MonoBehaviour
         yTextObjSet = new GameObject[height];
         xTextLineObjSet = new GameObject[(width - 1) / 5];
         yTextLineObjSet = new GameObject[(height - 1) / 5];
-        float num = mapSize / width;
-        float num2 = mapSize / height;
-        int num3 = 0;
+        float cellWidth = mapSize / width;
+        float cellHeight = mapSize / height;
         for (int i = 0; i < width; i++)
         {
-            xTextObjSet[i] = (Instantiate(xTextObj) as GameObject);
+            xTextObjSet[i] = Instantiate(xTextObj);
             xTextObjSet[i].transform.SetParent(xTextSet.transform);
-            xTextObjSet[i].transform.localPosition = new Vector3(-mapSize / 2f + num * (float)i + num / 2f, 0f, 0f);
+            xTextObjSet[i].transform.localPosition = new Vector3(-mapSize / 2f + cellWidth * i + cellWidth / 2f, 0f, 0f);
             // Integer division 20/width makes the font larger on small boards. Width 5 gives
             // 0.045+0.04=0.085, width 10 gives 0.065, and 11 to 20 gives 0.055. Boards wider than
             // 20 use 0.037.
-            float num4 = 0.045f + 0.01f * (float)(20 / width);
+            float textScale = 0.045f + 0.01f * (20 / width);
             if (width > 20)
             {
-                num4 = 0.037f;
+                textScale = 0.037f;
             }
-            xTextObjSet[i].transform.localScale = new Vector3(num4, num4, 1f);
-            int num5 = i + 1;
+            xTextObjSet[i].transform.localScale = new Vector3(textScale, textScale, 1f);
+            int lineIndex = i + 1;
 
-            if (num5 % 5 == 0 && num5 != width)
+            if (lineIndex % 5 == 0 && lineIndex != width)
             {
-                int num6 = num5 / 5 - 1;
-                xTextLineObjSet[num6] = (Instantiate(textLineObj) as GameObject);
-                xTextLineObjSet[num6].transform.SetParent(xTextSet.transform);
-                xTextLineObjSet[num6].transform.localPosition = new Vector3(-mapSize / 2f + num * (float)num5, -0.15f, 2f);
-                xTextLineObjSet[num6].GetComponent<SpriteRenderer>().sprite = numSpr[num6];
-                xTextLineObjSet[num6].SetActive(false);
+                int markerIndex = lineIndex / 5 - 1;
+                xTextLineObjSet[markerIndex] = Instantiate(textLineObj);
+                xTextLineObjSet[markerIndex].transform.SetParent(xTextSet.transform);
+                xTextLineObjSet[markerIndex].transform.localPosition = new Vector3(-mapSize / 2f + cellWidth * lineIndex, -0.15f, 2f);
+                xTextLineObjSet[markerIndex].GetComponent<SpriteRenderer>().sprite = numSpr[markerIndex];
+                xTextLineObjSet[markerIndex].SetActive(false);
             }
             for (int j = height - 1; j >= 0; j--)
             {
                 // Any non-white pixel in the picture counts as an answer tile.
                 if (colorSet[i, j] != Color.white)
                 {
-                    num3++;
                     answer[i, j] = true;
                 }
             }
@@ -510,28 +506,28 @@ public class LineSetting : MonoBehaviour
         }
         for (int k = 0; k < height; k++)
         {
-            yTextObjSet[k] = (Instantiate(yTextObj) as GameObject);
+            yTextObjSet[k] = Instantiate(yTextObj);
             yTextObjSet[k].transform.SetParent(yTextSet.transform);
-            yTextObjSet[k].transform.localPosition = new Vector3(0f, -mapSize / 2f + num2 / 2f + num2 * (float)k, 0f);
+            yTextObjSet[k].transform.localPosition = new Vector3(0f, -mapSize / 2f + cellHeight / 2f + cellHeight * k, 0f);
 
-            float num7 = 0.045f + 0.01f * (float)(20 / height);
+            float textScale = 0.045f + 0.01f * (20 / height);
             if (height > 20)
             {
-                num7 = 0.037f;
+                textScale = 0.037f;
             }
-            yTextObjSet[k].transform.localScale = new Vector3(num7, num7, 1f);
-            int num8 = k + 1;
+            yTextObjSet[k].transform.localScale = new Vector3(textScale, textScale, 1f);
+            int lineIndex = k + 1;
 
-            if (num8 % 5 == 0 && num8 != height)
+            if (lineIndex % 5 == 0 && lineIndex != height)
             {
-                int num9 = num8 / 5 - 1;
-                yTextLineObjSet[num9] = (Instantiate(textLineObj) as GameObject);
-                yTextLineObjSet[num9].transform.SetParent(yTextSet.transform);
-                yTextLineObjSet[num9].transform.localPosition = new Vector3(0.15f, -mapSize / 2f + num2 * (float)num8, 2f);
+                int markerIndex = lineIndex / 5 - 1;
+                yTextLineObjSet[markerIndex] = Instantiate(textLineObj);
+                yTextLineObjSet[markerIndex].transform.SetParent(yTextSet.transform);
+                yTextLineObjSet[markerIndex].transform.localPosition = new Vector3(0.15f, -mapSize / 2f + cellHeight * lineIndex, 2f);
                 // Row markers count down from the top, so their sprite index is mirrored: the five-row
-                // group from the top that holds the row above the marker, (height - num8 - 1)/5.
-                yTextLineObjSet[num9].GetComponent<SpriteRenderer>().sprite = numSpr[(height - num8 - 1) / 5];
-                yTextLineObjSet[num9].SetActive(false);
+                // group from the top that holds the row above the marker, (height - lineIndex - 1)/5.
+                yTextLineObjSet[markerIndex].GetComponent<SpriteRenderer>().sprite = numSpr[(height - lineIndex - 1) / 5];
+                yTextLineObjSet[markerIndex].SetActive(false);
             }
             AxisYCheck(k);
         }
