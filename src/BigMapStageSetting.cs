@@ -168,14 +168,14 @@ public class BigMapStageSetting : MonoBehaviour
             }
             else
             {
-                GameObject _questionMark = Instantiate(questionMarkObj) as GameObject;
+                GameObject _questionMark = Instantiate(questionMarkObj);
                 _questionMark.transform.SetParent(bigMapBtnSet[_index - 1].transform);
                 _questionMark.transform.localPosition = Vector3.zero;
                 _questionMark.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
                 if(PlayerPrefs.HasKey("Save_" + _stageKey))
                 {
-                    GameObject _save = Instantiate(saveMarkObj) as GameObject;
+                    GameObject _save = Instantiate(saveMarkObj);
                     _save.transform.SetParent(bigMapBtnSet[_index - 1].transform);
                     _save.transform.localPosition = Vector3.zero;
                     _save.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

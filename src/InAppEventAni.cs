@@ -32,7 +32,7 @@ public class InAppEventAni : MonoBehaviour
     IEnumerator InAppEventStart()
     {
         //fadeIn 0.5
-        ShortcutExtensions46.DOFade(humanAniImg, 1, 0.5f);
+        humanAniImg.DOFade(1, 0.5f);
 
         // aniObj must be one of the three Get objects set in the Inspector, or plusCoin stays 0.
         if (aniObj == Get40CoinObj)
@@ -69,14 +69,14 @@ public class InAppEventAni : MonoBehaviour
 
         // Timeline: 0 to 1 s move to the centre while scaling to 2; 1 to 1.5 s hold; 1.5 to 2.5 s
         // move to the coin with X and Y on separate eases while shrinking to 0.
-        mySequence.Append(ShortcutExtensions46.DOAnchorPos(myPos, Vector2.zero, 1f).SetEase(Ease.OutQuad));
-        mySequence.Insert(0,ShortcutExtensions.DOScale(myPos, 2, 1f).SetEase(Ease.OutQuad));
+        mySequence.Append(myPos.DOAnchorPos(Vector2.zero, 1f).SetEase(Ease.OutQuad));
+        mySequence.Insert(0,myPos.DOScale(2, 1f).SetEase(Ease.OutQuad));
 
-        mySequence.Append(ShortcutExtensions46.DOAnchorPos(myPos, Vector2.zero, 0.5f).SetEase(Ease.Linear));
-        mySequence.Append(ShortcutExtensions.DOMoveY(myPos, targetPos.position.y, 1f).SetEase(Ease.OutBack));
-        mySequence.Insert(1.5f,ShortcutExtensions.DOMoveX(myPos, targetPos.position.x, 1f).SetEase(Ease.OutSine));
+        mySequence.Append(myPos.DOAnchorPos(Vector2.zero, 0.5f).SetEase(Ease.Linear));
+        mySequence.Append(myPos.DOMoveY(targetPos.position.y, 1f).SetEase(Ease.OutBack));
+        mySequence.Insert(1.5f,myPos.DOMoveX(targetPos.position.x, 1f).SetEase(Ease.OutSine));
 
-        mySequence.Insert(1.5f, ShortcutExtensions.DOScale(myPos, new Vector2(0, 0), 1f));
+        mySequence.Insert(1.5f, myPos.DOScale(new Vector2(0, 0), 1f));
 
         mySequence.OnComplete(() =>
         {
@@ -84,7 +84,7 @@ public class InAppEventAni : MonoBehaviour
             Singleton<DataBase>.GetInstance.coinView.inAppShop.SetActive(false);
 
             RectTransform dest = this.gameObject.GetComponent<RectTransform>();
-            ShortcutExtensions.DOScale(dest, 0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+            dest.DOScale(0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
             {
                 Destroy(this.gameObject);
             });
@@ -101,7 +101,7 @@ public class InAppEventAni : MonoBehaviour
         Singleton<DataBase>.GetInstance.coinView.inAppShop.SetActive(false);
         
         RectTransform dest = this.gameObject.GetComponent<RectTransform>();
-        ShortcutExtensions.DOScale(dest, 0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+        dest.DOScale(0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
         {
             Destroy(this.gameObject);
         });

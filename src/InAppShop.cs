@@ -34,14 +34,14 @@ public class InAppShop : MonoBehaviour {
         // that has just been reopened.
         DOTween.Kill(shopBgImg);
         shopBgImg.localScale = Vector3.zero;
-        ShortcutExtensions.DOScale(shopBgImg, shopBgSize, 0.5f).SetEase(Ease.OutBack);
+        shopBgImg.DOScale(shopBgSize, 0.5f).SetEase(Ease.OutBack);
     }
 
     public void myObjSetActiveFalse()
     {
         for (int i = 0; i < myObj.Length; i++)
         {
-            ShortcutExtensions.DOScale(myObj[i], 0, 0.5f).SetEase(Ease.InBack);
+            myObj[i].DOScale(0, 0.5f).SetEase(Ease.InBack);
         }
     }
 
@@ -49,7 +49,7 @@ public class InAppShop : MonoBehaviour {
     {
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_BtnClick);
         DOTween.Kill(shopBgImg);
-        ShortcutExtensions.DOScale(shopBgImg, 0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+        shopBgImg.DOScale(0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
         {
             Singleton<DataBase>.GetInstance.pupUpDelegate = null;
             this.gameObject.SetActive(false);

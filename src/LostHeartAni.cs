@@ -15,12 +15,10 @@ public class LostHeartAni : MonoBehaviour
     }
 
     /// <summary>
-    /// Captures the grandparent scale before reparenting. The two frame waits let the board settle
-    /// before the tween starts.
+    /// The two frame waits let the board settle before the tween starts.
     /// </summary>
     private IEnumerator HeartAniStart()
     {
-        float mapSize = base.gameObject.transform.parent.parent.localScale.x;
         yield return null;
         yield return null;
         float moveSize = 0f;
@@ -29,19 +27,19 @@ public class LostHeartAni : MonoBehaviour
         {
             // The rise distance shrinks with board size. For example, width 5 gives 0.1 and width
             // 10 gives 0.05.
-            moveSize = 0.1f * (5f / (float)Singleton<DataBase>.GetInstance.curStageData.width);
+            moveSize = 0.1f * (5f / Singleton<DataBase>.GetInstance.curStageData.width);
         }
         else
         {
-            moveSize = 0.1f * (5f / (float)Singleton<DataBase>.GetInstance.curStageData.size);
+            moveSize = 0.1f * (5f / Singleton<DataBase>.GetInstance.curStageData.size);
         }
 
-        base.gameObject.transform.DOLocalMoveY(moveSize, 0.8f).SetRelative(true);
+        gameObject.transform.DOLocalMoveY(moveSize, 0.8f).SetRelative(true);
         myImg.DOColor(new Color(1f, 1f, 1f, 0f), 0.6f).SetDelay(0.4f);
         // Reparenting to the grandparent, then moving -5 on z, lifts the heart out of its tile and
         // in front of the board.
-        base.gameObject.transform.SetParent(base.gameObject.transform.parent.parent);
-        base.gameObject.transform.position += new Vector3(0f, 0f, -5f);
+        gameObject.transform.SetParent(gameObject.transform.parent.parent);
+        gameObject.transform.position += new Vector3(0f, 0f, -5f);
         // The sprite frames are timed to the fade, which starts at 0.4 s. The object is destroyed
         // at 1.05 s, after the 0.8 s rise ends.
         yield return new WaitForSeconds(0.4f);
@@ -50,6 +48,6 @@ public class LostHeartAni : MonoBehaviour
         myImg.sprite = mysprSet[1];
         yield return new WaitForSeconds(0.45f);
 
-        Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 }
