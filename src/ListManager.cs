@@ -223,7 +223,7 @@ public class ListManager : MonoBehaviour
         // The popup shows only when the stored count is exactly 30 or 251 and the player has not
         // chosen to rate; RatePopUP.Start raises the count, so it does not reappear on the next
         // visit.
-        if (clearCount == 30 || clearCount == 251)
+        if (clearCount == DataBase.firstRatePopupOnNum || clearCount == 251)
         {   // 30개의 퍼즐을 clear시
             if(PlayerPrefs.GetInt("RatePopupOn") == 0)
             {

@@ -25,9 +25,9 @@ public class UnLockBtn : MonoBehaviour
 
         // The digit sprite matches the cost charged in OnClick: 1 coin, or 5 for a big-map lock.
         if (!bigMapObj)
-            numImg.sprite = num[1];
+            numImg.sprite = num[DataBase.normalMapUnlockCoin];
         else
-            numImg.sprite = num[5];
+            numImg.sprite = num[DataBase.bigMapUnlockCoin];
 	}
 
     public void OnClick()
@@ -37,9 +37,9 @@ public class UnLockBtn : MonoBehaviour
 		int requireCoinNum;
 
 		if (!bigMapObj)
-			requireCoinNum = 1;
+			requireCoinNum = DataBase.normalMapUnlockCoin;
 		else
-			requireCoinNum = 5;
+			requireCoinNum = DataBase.bigMapUnlockCoin;
 
 		// A negative result means the player cannot afford it and nothing is saved. For example, 3
 		// coins against a cost of 5 gives -2.
