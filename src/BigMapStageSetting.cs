@@ -212,20 +212,20 @@ public class BigMapStageSetting : MonoBehaviour
     {
         // Line thickness is scaled against a 640-pixel reference height. Example: Screen.height
         // 1280 gives 0.5.
-        float _width = 640.0f / Screen.height;
+        float _thickness = 640.0f / Screen.height;
 
         for (int _line = 0; _line < heightLineSet.Length; _line++)
         {
             DOTween.Kill(heightLineSet[_line].GetComponent<Image>());
             heightLineSet[_line].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
-            heightLineSet[_line].sizeDelta = new Vector2(_width, heightLineSet[_line].sizeDelta.y);
+            heightLineSet[_line].sizeDelta = new Vector2(_thickness, heightLineSet[_line].sizeDelta.y);
         }
 
         for (int _line = 0; _line < widthLineSet.Length; _line++)
         {
             DOTween.Kill(widthLineSet[_line].GetComponent<Image>());
             widthLineSet[_line].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
-            widthLineSet[_line].sizeDelta = new Vector2(widthLineSet[_line].sizeDelta.x, _width);
+            widthLineSet[_line].sizeDelta = new Vector2(widthLineSet[_line].sizeDelta.x, _thickness);
         }
     }
 

@@ -201,7 +201,6 @@ public class DataBase : Singleton<DataBase>
                     // an empty list; a trailing comma or ",," calls int.Parse on null and throws.
                     string divisionData = innerNode.Attributes["completeDivision"].Value;
                     string divisionStr = null;
-                    int parseNum = 0;
 
                     division = new List<int>();
 
@@ -213,8 +212,7 @@ public class DataBase : Singleton<DataBase>
                         }
                         else
                         {
-                            parseNum = int.Parse(divisionStr);
-                            division.Add(parseNum);
+                            division.Add(int.Parse(divisionStr));
                             divisionStr = null;
                         }
 
@@ -222,8 +220,7 @@ public class DataBase : Singleton<DataBase>
                         // character is reached.
                         if (x == divisionData.Length - 1)
                         {
-                            parseNum = int.Parse(divisionStr);
-                            division.Add(parseNum);
+                            division.Add(int.Parse(divisionStr));
                             divisionStr = null;
                         }
                     }
@@ -303,11 +300,9 @@ public class DataBase : Singleton<DataBase>
             }
             else
             {
-                int ValueInt;
-                // A record with no value throws here, and so does a repeated key on the Add below,
+                // A record with no value throws on the parse, and so does a repeated key on the Add,
                 // before anything has been written.
-                ValueInt = int.Parse(ValueStr);
-                parseData.Add(KeyStr, ValueInt);
+                parseData.Add(KeyStr, int.Parse(ValueStr));
 
 
                 dataStart = false;
@@ -376,10 +371,10 @@ public class DataBase : Singleton<DataBase>
 
                 for (int z = 1; z <= divNum; z++)
                 {
-                    string tempStr = mapKey[i] + "_" + z.ToString(); 
-                    if (PlayerPrefs.HasKey(tempStr))
+                    string divisionKey = mapKey[i] + "_" + z.ToString(); 
+                    if (PlayerPrefs.HasKey(divisionKey))
                     {
-                        parseData.Add(tempStr, 1);
+                        parseData.Add(divisionKey, 1);
                     }
                 }
             }
@@ -437,16 +432,13 @@ public class DataBase : Singleton<DataBase>
         data = null;
         string[] key = new string[parseData.Count];
         int[] value = new int[parseData.Count];
-        string valueStr = null;
 
         parseData.Keys.CopyTo(key, 0);
         parseData.Values.CopyTo(value, 0);
 
         for (int i = 0; i < parseData.Count; i++)
         {
-            valueStr = value[i].ToString();
-
-            data += key[i] + "," + valueStr + "|";
+            data += key[i] + "," + value[i].ToString() + "|";
         }
 
     }

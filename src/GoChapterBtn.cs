@@ -41,10 +41,10 @@ public class GoChapterBtn : MonoBehaviour
         // before PlayerPrefs and mapData are read.
         yield return null;
 
-        int _sceneNum = (int)maplist;
+        int _mapNum = (int)maplist;
 
-        // Chapter 1 is always open. Other chapters unlock through the "<scene>_Ch<n>" key.
-        if (chapterNum != 1 && PlayerPrefs.HasKey(_sceneNum.ToString() + "_Ch" + chapterNum.ToString()) == false)//첫번째 번호아니고, 플레이어프렙에 값이 없다면
+        // Chapter 1 is always open. Other chapters unlock through the "<map>_Ch<n>" key.
+        if (chapterNum != 1 && PlayerPrefs.HasKey(_mapNum.ToString() + "_Ch" + chapterNum.ToString()) == false)//첫번째 번호아니고, 플레이어프렙에 값이 없다면
         {
             maxNumObjImage.enabled = false;
             numObjImage.enabled = false;
@@ -54,8 +54,8 @@ public class GoChapterBtn : MonoBehaviour
         {
             if (chapterNum == 1)
             {
-                string mapStartStr = _sceneNum.ToString() + "_Start";
-                // "<scene>_Start" equal to 1 means a first touch is still pending, so the hint
+                string mapStartStr = _mapNum.ToString() + "_Start";
+                // "<map>_Start" equal to 1 means a first touch is still pending, so the hint
                 // image is shown. After a click it is set to 2.
                 if (PlayerPrefs.GetInt(mapStartStr) == 1)//플레이어 프렙이 1이라면
                 {
@@ -162,8 +162,8 @@ public class GoChapterBtn : MonoBehaviour
     /// </summary>
     IEnumerator _OnClick()
     {
-        int _sceneNum = (int)maplist;
-        string mapStartStr = _sceneNum.ToString() + "_Start";
+        int _mapNum = (int)maplist;
+        string mapStartStr = _mapNum.ToString() + "_Start";
 
         if (chapterNum == 1 && PlayerPrefs.GetInt(mapStartStr) == 1 && maplist == DataBase.MAPLIST.JUNGLE)
         {
@@ -193,7 +193,7 @@ public class GoChapterBtn : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
 
-        string key = _sceneNum.ToString() + "_Ch" + chapterNum;
+        string key = _mapNum.ToString() + "_Ch" + chapterNum;
 
         if (chapterNum == 1 || PlayerPrefs.HasKey(key) == true)
         {
@@ -217,7 +217,7 @@ public class GoChapterBtn : MonoBehaviour
         {
             // Clicking a locked chapter whose previous chapter is finished writes its unlock key
             // and redraws the button.
-            PlayerPrefs.SetInt(_sceneNum.ToString() + "_Ch" + chapterNum.ToString(), 1);
+            PlayerPrefs.SetInt(_mapNum.ToString() + "_Ch" + chapterNum.ToString(), 1);
             StartCoroutine(btnSetting());
         }
     }

@@ -94,9 +94,9 @@ public class LineSetting : MonoBehaviour
     /// </summary>
     public void AxisYCheck(int yPos)
     {
-        int num = 0;
+        int runCount = 0;
 
-        int temp_num = 0;
+        int runLength = 0;
         int gameAnswerSize = 0;
 
         // trueNum counts correctly marked tiles in the current run. When it equals the run length
@@ -114,7 +114,7 @@ public class LineSetting : MonoBehaviour
         {
             if (answer[i, yPos])
             {
-                temp_num++;
+                runLength++;
 
                 gameAnswerSize++;
                 if (gameManager.myNote[i, yPos] == GameManager.TILEINFO.TRUE)
@@ -132,29 +132,29 @@ public class LineSetting : MonoBehaviour
                 }
                 // Skips blanks before the first run, so the text never starts with an empty entry;
                 // the last cell still goes on, so that a row with no run shows "0".
-                if (temp_num == 0 && textMesh.text == string.Empty && i != width - 1)
+                if (runLength == 0 && textMesh.text == string.Empty && i != width - 1)
                 {
                     continue;
                 }
-                if (temp_num != 0)
+                if (runLength != 0)
                 {
-                    num++;
+                    runCount++;
                     textMesh.text += " ";
                     // Runs that are not finished alternate between color_1 and color_2 by run
                     // index, so neighbouring numbers stay readable.
-                    if (trueNum == temp_num && gameManager.partNumMark)
+                    if (trueNum == runLength && gameManager.partNumMark)
                     {
-                        textMesh.text = textMesh.text + answerColor + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + answerColor + runLength.ToString() + "</color>";
                     }
-                    else if (num % 2 == 0)
+                    else if (runCount % 2 == 0)
                     {
-                        textMesh.text = textMesh.text + color_1 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_1 + runLength.ToString() + "</color>";
                     }
                     else
                     {
-                        textMesh.text = textMesh.text + color_2 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_2 + runLength.ToString() + "</color>";
                     }
-                    temp_num = 0;
+                    runLength = 0;
                     trueNum = 0;
                 }
             }
@@ -162,26 +162,26 @@ public class LineSetting : MonoBehaviour
             // the flush.
             if (i == width - 1)
             {
-                if (temp_num != 0)
+                if (runLength != 0)
                 {
-                    num++;
+                    runCount++;
                     textMesh.text += " ";
-                    if (trueNum == temp_num && gameManager.partNumMark)
+                    if (trueNum == runLength && gameManager.partNumMark)
                     {
-                        textMesh.text = textMesh.text + answerColor + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + answerColor + runLength.ToString() + "</color>";
                     }
-                    else if (num % 2 == 0)
+                    else if (runCount % 2 == 0)
                     {
-                        textMesh.text = textMesh.text + color_1 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_1 + runLength.ToString() + "</color>";
                     }
                     else
                     {
-                        textMesh.text = textMesh.text + color_2 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_2 + runLength.ToString() + "</color>";
                     }
-                    temp_num = 0;
+                    runLength = 0;
                     trueNum = 0;
                 }
-                else if (temp_num == 0 && textMesh.text == string.Empty)
+                else if (runLength == 0 && textMesh.text == string.Empty)
                 {
                     textMesh.text = answerColor + "0</color>";
                 }
@@ -225,9 +225,9 @@ public class LineSetting : MonoBehaviour
     /// </summary>
     public void AxisXCheck(int xPos)
     {
-        int num = 0;
+        int runCount = 0;
 
-        int temp_num = 0;
+        int runLength = 0;
         int gameAnswerSize = 0;
 
         int trueNum = 0;
@@ -242,7 +242,7 @@ public class LineSetting : MonoBehaviour
         {
             if (answer[xPos, i])
             {
-                temp_num++;
+                runLength++;
 
                 gameAnswerSize++;
                 if (gameManager.myNote[xPos, i] == GameManager.TILEINFO.TRUE)
@@ -258,53 +258,53 @@ public class LineSetting : MonoBehaviour
                 {
                     myTrueNum++;
                 }
-                if (temp_num == 0 && textMesh.text == string.Empty && i != 0)
+                if (runLength == 0 && textMesh.text == string.Empty && i != 0)
                 {
                     continue;
                 }
-                if (temp_num != 0)
+                if (runLength != 0)
                 {
-                    num++;
+                    runCount++;
                     textMesh.text += "\n";
-                    if (trueNum == temp_num && gameManager.partNumMark)
+                    if (trueNum == runLength && gameManager.partNumMark)
                     {
-                        textMesh.text = textMesh.text + answerColor + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + answerColor + runLength.ToString() + "</color>";
                     }
-                    else if (num % 2 == 0)
+                    else if (runCount % 2 == 0)
                     {
-                        textMesh.text = textMesh.text + color_1 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_1 + runLength.ToString() + "</color>";
                     }
                     else
                     {
-                        textMesh.text = textMesh.text + color_2 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_2 + runLength.ToString() + "</color>";
                     }
-                    temp_num = 0;
+                    runLength = 0;
                     trueNum = 0;
                 }
             }
             // i == 0 is the last cell in this scan order, so any open run is closed here.
             if (i == 0)
             {
-                if (temp_num != 0)
+                if (runLength != 0)
                 {
-                    num++;
+                    runCount++;
                     textMesh.text += "\n";
-                    if (trueNum == temp_num && gameManager.partNumMark)
+                    if (trueNum == runLength && gameManager.partNumMark)
                     {
-                        textMesh.text = textMesh.text + answerColor + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + answerColor + runLength.ToString() + "</color>";
                     }
-                    else if (num % 2 == 0)
+                    else if (runCount % 2 == 0)
                     {
-                        textMesh.text = textMesh.text + color_1 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_1 + runLength.ToString() + "</color>";
                     }
                     else
                     {
-                        textMesh.text = textMesh.text + color_2 + temp_num.ToString() + "</color>";
+                        textMesh.text = textMesh.text + color_2 + runLength.ToString() + "</color>";
                     }
-                    temp_num = 0;
+                    runLength = 0;
                     trueNum = 0;
                 }
-                else if (temp_num == 0 && textMesh.text == string.Empty)
+                else if (runLength == 0 && textMesh.text == string.Empty)
                 {
                     textMesh.text = answerColor + "0</color>";
                 }

@@ -302,21 +302,21 @@ public class ListManager : MonoBehaviour
         //챕터별 그림 오브젝트를 생성
         GameObject tmpLand = null;
         // curChapter is 1-based; chapter 1 maps to index 0 of the art arrays.
-        var room = DataBase.GetInstance.curChapter - 1;
+        var chapterIndex = DataBase.GetInstance.curChapter - 1;
 
         if (DataBase.GetInstance.curMap == DataBase.MAPLIST.ISLAND)
         {
-            tmpLand = Instantiate(islandChapterObjSet[room]);
+            tmpLand = Instantiate(islandChapterObjSet[chapterIndex]);
            
         }
         else if (DataBase.GetInstance.curMap == DataBase.MAPLIST.JUNGLE)
         {
-            tmpLand = Instantiate(jungleChapterObjSet[room]);
+            tmpLand = Instantiate(jungleChapterObjSet[chapterIndex]);
             
         }
         else if (DataBase.GetInstance.curMap == DataBase.MAPLIST.SOUTHPOLE)
         {
-            tmpLand = Instantiate(southPoleChapterObjSet[room]);
+            tmpLand = Instantiate(southPoleChapterObjSet[chapterIndex]);
         }
 
         if (tmpLand != null)

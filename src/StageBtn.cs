@@ -43,8 +43,8 @@ public class StageBtn : MonoBehaviour
             clrImg.enabled = true;
             // Flips y because Sprite.Create counts from the atlas bottom while yPos is measured
             // from the top. For example, height 2048, yPos 100 and a 300-high map give y 1648.
-            int pos = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);
-            Rect rect = new Rect(new Vector2(mapData.xPos, pos - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
+            int atlasHeight = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);
+            Rect rect = new Rect(new Vector2(mapData.xPos, atlasHeight - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
             clrImg.sprite = Sprite.Create(Singleton<DataBase>.GetInstance.normalMapAtlas, rect, new Vector2(0.5f, 0.5f), 1f);
         }
         else
