@@ -255,15 +255,15 @@ public class BigMapStageSetting : MonoBehaviour
     }
 
     /// <summary>
-    /// num is the zone index that is passed on through bigMapZoneNum.
+    /// zoneNum is the tile's zone index that is passed on through bigMapZoneNum.
     /// </summary>
-    public void OnClick(int num)
+    public void OnClick(int zoneNum)
     {
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_BtnClick);
 
         Singleton<DataBase>.GetInstance.curStage = key;
         Singleton<DataBase>.GetInstance.curStageData = mapData;
-        Singleton<DataBase>.GetInstance.bigMapZoneNum = num;
+        Singleton<DataBase>.GetInstance.bigMapZoneNum = zoneNum;
         listManager.GoGameScene();
     }
 }
